@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 
@@ -52,13 +53,12 @@ namespace SkypeBing
             //Get a list of all the dates 
             foreach (string filename in dirs)
             {
-                string[] f1 = filename.Split('\\');
-                // The list entry is the file name up to its first dot. Names that parse as dates
+                // The list entry is the file name without its .bkp. Names in the listed date form
                 // are shown newest first, the rest follow in folder order.
-                string date = f1[f1.Length - 1].Split('.')[0];
+                string date = Path.GetFileNameWithoutExtension(filename);
                 try
                 {
-                    dates.Add(DateTime.Parse(date));
+                    dates.Add(DateTime.ParseExact(date, "dd-M-yyyy", CultureInfo.InvariantCulture));
                 }
                 catch (System.Exception)
                 {
@@ -140,12 +140,11 @@ namespace SkypeBing
             //If the user actually selected a file, import it and add it to the backups
             if (openDialog.FileName != "")
             {
-                string[] nameSplit = openDialog.FileName.Split('\\');
                 iport.ReadXml(openDialog.FileName);
                 // The imported file keeps its own name in dbbackup; if that name is not a date it
                 // is listed after the dated entries, and an existing file with the same name is
                 // overwritten.
-                iport.WriteXml(Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath) + "\\dbbackup\\" + nameSplit[nameSplit.Length - 1]);
+                iport.WriteXml(Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath) + "\\dbbackup\\" + Path.GetFileName(openDialog.FileName));
                 loadBackUpFiles(); 
             }
         }
@@ -192,8 +191,7 @@ namespace SkypeBing
         {
             try
             {
-                // The path is rebuilt from the list text plus .bkp, so a file whose name held
-                // further dots before .bkp is not found here.
+                // The path is rebuilt from the list text plus .bkp.
                 File.Delete(Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath) + "\\dbbackup\\" + backupList.Items[backupList.SelectedIndex] + ".bkp");
                 loadBackUpFiles();
             }
