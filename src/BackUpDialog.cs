@@ -58,7 +58,16 @@ namespace SkypeBing
                 string date = Path.GetFileNameWithoutExtension(filename);
                 try
                 {
-                    dates.Add(DateTime.ParseExact(date, "dd-M-yyyy", CultureInfo.InvariantCulture));
+                    // A name that parses but is written otherwise (05-03-2024) keeps its own text.
+                    DateTime parsed = DateTime.ParseExact(date, "dd-M-yyyy", CultureInfo.InvariantCulture);
+                    if (string.Format(CultureInfo.InvariantCulture, "{0:dd-M-yyyy}", parsed) == date)
+                    {
+                        dates.Add(parsed);
+                    }
+                    else
+                    {
+                        other.Add(date);
+                    }
                 }
                 catch (System.Exception)
                 {
@@ -74,8 +83,8 @@ namespace SkypeBing
             for (int i = 0; i < dates.Count; i++)
             {
                 // The listed text is reused as the file name, so this format must match how dated
-                // backups are named, e.g. 5 March 2024 becomes 05-3-2024.
-                backupList.Items.Add(string.Format("{0:dd-M-yyyy}", dates[i]));
+                // backups are named, e.g. 5 March 2024 becomes 05-3-2024 whatever the culture's calendar.
+                backupList.Items.Add(string.Format(CultureInfo.InvariantCulture, "{0:dd-M-yyyy}", dates[i]));
             }
             for (int i = 0; i < other.Count; i++)
             {

@@ -18,16 +18,19 @@ namespace SkypeBing.Tests
             return dialog;
         }
 
-        [Fact]
-        public void ListNamesEachBackupByItsFileDatesNewestFirst()
+        // Month first (invariant) and a Buddhist calendar (th-TH); 05-03-2024 parses but is written otherwise.
+        [Theory]
+        [InlineData("")]
+        [InlineData("th-TH")]
+        public void ListNamesEachBackupByItsFileDatesNewestFirst(string cultureName)
         {
             CultureInfo culture = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            CultureInfo.CurrentCulture = new CultureInfo(cultureName);
             try
             {
-                string[] items = Ui.List(Ui.Start(new[] { "Live" }, Stored)).Items.Cast<string>().ToArray();
+                string[] items = Ui.List(Ui.Start(new[] { "Live" }, Stored.Append("05-03-2024.bkp").ToArray())).Items.Cast<string>().ToArray();
                 Assert.Equal(new[] { "Base de données en cours", "12-11-2025", "05-3-2024" }, items.Take(3));
-                Assert.Equal(new[] { "manual", "my.backup" }, items.Skip(3).OrderBy(item => item));
+                Assert.Equal(new[] { "05-03-2024", "manual", "my.backup" }, items.Skip(3).OrderBy(item => item));
             }
             finally
             {
