@@ -33,25 +33,25 @@ namespace SkypeBing
         //lookup previous backups and load them into the listbox
         private void loadBackUpFiles()
         {
-            string[] dirs = new string[0];
+            string[] files = new string[0];
 
             try
             {
                 // Only *.bkp files in the dbbackup folder beside the executable are listed; the
                 // folder is created on first use.
-                dirs = Directory.GetFiles(Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath) + "\\dbbackup", "*.bkp");
+                files = Directory.GetFiles(Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath) + "\\dbbackup", "*.bkp");
             }
             catch (DirectoryNotFoundException)
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath) + "\\dbbackup");
-                dirs = Directory.GetFiles(Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath) + "\\dbbackup", "*.bkp");
+                files = Directory.GetFiles(Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath) + "\\dbbackup", "*.bkp");
             }
 
             backupList.Items.Clear();
             List<DateTime> dates = new List<DateTime>();
             List<string> other = new List<string>();
             //Get a list of all the dates 
-            foreach (string filename in dirs)
+            foreach (string filename in files)
             {
                 // The list entry is the file name without its .bkp. Names in the listed date form
                 // are shown newest first, the rest follow in folder order.
@@ -144,16 +144,16 @@ namespace SkypeBing
             openDialog.Filter = "DataBase BackUp File|*.bkp";
             openDialog.Title = "Importer la base de données";
             openDialog.ShowDialog();
-            Base iport = new Base();
+            Base import = new Base();
 
             //If the user actually selected a file, import it and add it to the backups
             if (openDialog.FileName != "")
             {
-                iport.ReadXml(openDialog.FileName);
+                import.ReadXml(openDialog.FileName);
                 // The imported file keeps its own name in dbbackup; if that name is not a date it
                 // is listed after the dated entries, and an existing file with the same name is
                 // overwritten.
-                iport.WriteXml(Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath) + "\\dbbackup\\" + Path.GetFileName(openDialog.FileName));
+                import.WriteXml(Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath) + "\\dbbackup\\" + Path.GetFileName(openDialog.FileName));
                 loadBackUpFiles(); 
             }
         }

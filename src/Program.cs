@@ -15,7 +15,7 @@ namespace SkypeBing
             bool isNew;
             // The named mutex is created already owned; isNew is false when another process holds
             // that name, so a second copy only shows a message and exits.
-            var insOneMutexReference = new System.Threading.Mutex(true, "SkypeChatBotAppInstance", out isNew);
+            var instanceMutex = new System.Threading.Mutex(true, "SkypeChatBotAppInstance", out isNew);
             if (!isNew)
             {
                 MessageBox.Show("L'aplication est déja Lancé.");
@@ -32,7 +32,7 @@ namespace SkypeBing
 
                 // Keeps the mutex reachable until Run returns, so the collector cannot release the
                 // name while the form is open.
-                GC.KeepAlive(insOneMutexReference);
+                GC.KeepAlive(instanceMutex);
             }            
         }
     }
